@@ -26,6 +26,10 @@ public class JobTests {
 		return piece.transform.localPosition + " " + new Vector3(Mathf.Round(angles.x), Mathf.Round(angles.y), Mathf.Round(angles.z));
 	}));
 
+	static void AssertShownStickersHaveTheme(Host host, int theme) =>
+		Assert.All(host.behaviours.OfType<PlanoClass>().Where(p => p.gameObject.activeInHierarchy),
+			p => Assert.Equal(host.themeControl.themes[theme], p.GetComponent<Renderer>().material.mainTexture));
+
 	/// <summary>
 	/// Plays the solved cube one quarter turn away and saves it, starts the game again, continues
 	/// and drags the top row of the front face back.
@@ -150,8 +154,7 @@ public class JobTests {
 		Assert.Contains("best time: 1 : 15", screen);
 		Assert.True(host.cubes[2].activeSelf && !host.cubes[0].activeSelf);
 		Assert.Equal(2, PlayerPrefs.GetInt("modo"));
-		Assert.All(host.behaviours.OfType<PlanoClass>().Where(p => p.gameObject.activeInHierarchy),
-			p => Assert.Equal(host.themeControl.themes[0], p.GetComponent<Renderer>().material.mainTexture));
+		AssertShownStickersHaveTheme(host, 0);
 	}
 
 	[Fact]
@@ -178,8 +181,7 @@ public class JobTests {
 		host.Run("settings");
 		Assert.Contains("theme: 3", host.Run("previous theme"));
 		Assert.Equal(2, PlayerPrefs.GetInt("theme"));
-		Assert.All(host.behaviours.OfType<PlanoClass>().Where(p => p.gameObject.activeInHierarchy),
-			p => Assert.Equal(host.themeControl.themes[2], p.GetComponent<Renderer>().material.mainTexture));
+		AssertShownStickersHaveTheme(host, 2);
 		Assert.Contains("theme: 1", host.Run("next theme"));
 	}
 

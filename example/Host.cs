@@ -28,6 +28,7 @@ public class Host {
 
 	public Host(){
 		GameObject.all.Clear();
+		InterstitialAd.onScreen = null;
 		Time.time = 0;
 		screen = new GameObject("screen");
 		adMobControl = Control<AdMobControl>("ads");
@@ -114,10 +115,7 @@ public class Host {
 		behaviours.ForEach(behaviour => Call(behaviour, "Start"));
 	}
 
-	public BannerView banner => (BannerView)AdField("bannerView");
-	public InterstitialAd interstitial => (InterstitialAd)AdField("interstitial");
-
-	object AdField(string name) => typeof(AdMobControl).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(adMobControl);
+	public BannerView banner => (BannerView)typeof(AdMobControl).GetField("bannerView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(adMobControl);
 
 	static void Call(MonoBehaviour behaviour, string method){
 		behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
@@ -222,7 +220,7 @@ public class Host {
 	/// closed by it.
 	/// </summary>
 	public string Run(string command){
-		interstitial.shown = false;
+		InterstitialAd.onScreen = null;
 		string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float Number(int index) => float.Parse(words[index], CultureInfo.InvariantCulture);
 		switch (words[0]) {
@@ -270,7 +268,7 @@ public class Host {
 			Show(child, 0, text);
 		if (banner.shown)
 			text.WriteLine("[banner ad]");
-		if (interstitial.shown)
+		if (InterstitialAd.onScreen != null)
 			text.WriteLine("[interstitial ad]");
 		return text.ToString();
 	}

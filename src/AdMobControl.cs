@@ -23,6 +23,11 @@ public class AdMobControl : MonoBehaviour {
 
 	}
 
+	void OnDestroy () {
+		bannerView.Destroy ();
+		interstitial.Destroy ();
+	}
+
 	private void RequestBanner()
 	{
 
@@ -77,6 +82,8 @@ public class AdMobControl : MonoBehaviour {
 		if (interstitial.IsLoaded ())
  {
 			interstitial.Show ();
+			// A shown interstitial can't load again: the next one is a new object.
+			this.interstitial = new InterstitialAd("ca-app-pub-0000000000000000/INTERSTITIAL_AD_UNIT_ID");
 
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the mobile ads SDK, not the SDK itself: no network and no ads, only the flags that
-// the host shows. LoadAd marks an ad loaded; an interstitial's Show uses it up.
+// the host shows. LoadAd marks an ad loaded; an interstitial's Show puts it on the screen, and a
+// shown interstitial, as in the SDK, loads no more.
 namespace GoogleMobileAds.Api {
 
 	public class AdRequest {
@@ -21,17 +22,21 @@ namespace GoogleMobileAds.Api {
 		public void LoadAd(AdRequest request){ }
 		public void Show(){ shown = true; }
 		public void Hide(){ shown = false; }
+		public void Destroy(){ shown = false; }
 	}
 
 	public class InterstitialAd {
-		public bool shown;
-		bool loaded;
+		// The interstitial on the screen, until the host closes it.
+		public static InterstitialAd onScreen;
+		bool loaded, used;
 		public InterstitialAd(string adUnitId){ }
-		public void LoadAd(AdRequest request){ loaded = true; }
+		public void LoadAd(AdRequest request){ loaded = !used; }
 		public bool IsLoaded() => loaded;
 		public void Show(){
-			shown = loaded;
+			if (loaded)
+				(onScreen, used) = (this, true);
 			loaded = false;
 		}
+		public void Destroy(){ loaded = false; }
 	}
 }

@@ -230,8 +230,13 @@ public class JobTests {
 		Assert.Contains("[banner ad]", host.Screen());
 		Assert.DoesNotContain("[banner ad]", host.Run("new game"));
 		Assert.Contains("[banner ad]", host.Run("exit game"));
-		host = SolveFromOneTurn(0, restarted => Assert.False(restarted.interstitial.shown));
+		host = SolveFromOneTurn(0, restarted => Assert.DoesNotContain("[interstitial ad]", restarted.Screen()));
 		Assert.Contains("[interstitial ad]", host.Screen());
 		Assert.DoesNotContain("[interstitial ad]", host.Run("wait 0.1"));
+		// A second solve in the same session shows an interstitial again.
+		host.Run("exit game");
+		host.menuControl.LoadGame();
+		host.Run("drag -1 1 1 1");
+		Assert.Contains("[interstitial ad]", host.Run("drag 1 1 -1 1"));
 	}
 }

@@ -351,8 +351,6 @@ public class GameControl : MonoBehaviour {
 	}
 	
 	Transform CheckLayer(Vector2 posicion){
-		Transform layer;
-		
 		Ray myRay = Camera.main.ScreenPointToRay(posicion);
 		RaycastHit hit;
 		
@@ -361,21 +359,17 @@ public class GameControl : MonoBehaviour {
 		// on.
 		if ( Physics.Raycast(myRay, out hit, 100) && hit.transform.tag.Contains("cara")){
 			DesactivateLayers();
-			layer = hit.transform;
-			return layer;
+			return hit.transform;
 		}
 		return null;
 	}
 
 	Transform CheckTarget(Vector2 posicion){
-		Transform cubeHit;
-		
 		Ray myRay = Camera.main.ScreenPointToRay(posicion);
 		RaycastHit hit;
 		if (Physics.Raycast(myRay, out hit, 100)) {
 			if(hit.transform.tag == "cubo" || hit.transform.tag == "esquina") {
-				cubeHit = hit.transform;
-				return cubeHit;
+				return hit.transform;
 			}
 		}
 		return null;

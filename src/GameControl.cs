@@ -484,8 +484,8 @@ public class GameControl : MonoBehaviour {
 			
 			int[] checkedColors = new int[3];
 			int[] combined = new int[3];
-			for (int cornerNumber = 0; cornerNumber < combined.Length; cornerNumber++) {
-				xyzRotation[cornerNumber] = 1;
+			for (int axis = 0; axis < combined.Length; axis++) {
+				xyzRotation[axis] = 1;
 				targetA = corners[i];
 				FindTargets ();
 				canRotate = false;
@@ -493,23 +493,23 @@ public class GameControl : MonoBehaviour {
 				for (int j = 0; j < checkedColors.Length; j++) {
 					if(checkedColors[j] == 0){
 						for (int k = 0; k < targets.Length; k++) {
-							CuboClass cube = targets[k].gameObject.GetComponent<CuboClass>();
-							for (int h = 0; h < cube.colors.Length; h++) {
-								if(cornerActive.colors[j] == cube.colors[h]){
+							CuboClass piece = targets[k].gameObject.GetComponent<CuboClass>();
+							for (int h = 0; h < piece.colors.Length; h++) {
+								if(cornerActive.colors[j] == piece.colors[h]){
 									cubeColors[j]++;
 								}
 							}
 						}
 						if(cubeColors[j] == targets.Length){
 							checkedColors[j] = 1;
-							combined[cornerNumber] = 1;
+							combined[axis] = 1;
 							break;
 						}
 					}
 				}
 				CleanGroup();
 				
-				if(combined[cornerNumber] == 0){
+				if(combined[axis] == 0){
 					return false;
 				}
 			}

@@ -614,10 +614,10 @@ public class GameControl : MonoBehaviour {
 	/// pivot reset, so each frame starts from identity. The Lerp t is clamped too: at 60 fps,
 	/// 0.0167*150 = 2.5 becomes 1.
 	/// </summary>
-	void RotateRubiksCube ( Vector2 posicion ) {
+	void RotateRubiksCube ( Vector2 delta ) {
 		//CalculamosEl Movimiento del dedo/mouse
-		float x = posicion.y * velCubeRotate * Time.deltaTime;
-		float y = -posicion.x * velCubeRotate * Time.deltaTime;
+		float x = delta.y * velCubeRotate * Time.deltaTime;
+		float y = -delta.x * velCubeRotate * Time.deltaTime;
 		Vector3 rotacion = new Vector3 ( x, y, 0 );
 		rubikCubes[cube].SetParent(rcRotation);
 		rotacion = Vector3.Lerp(Vector3.zero, rotacion, Time.deltaTime*velCubeRotate);
